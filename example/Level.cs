@@ -118,7 +118,7 @@ public static class Level
         var rope = Make("Rope", 6, 0, 0, "Rope");
         rope.AddComponent<Collider>();
         Make("Bottom", 6, 0, 0, parent: rope);
-        Make("Top", 6, 8, 0, parent: rope);
+        Make("Top", 6, 12, 0, parent: rope);
         Make("Wall", -4, 2, 0, "Climbable").AddComponent<Collider>();
 
         var enemy = Make("Enemy", 20, 0, 20, "Enemy");

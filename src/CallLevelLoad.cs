@@ -8,5 +8,6 @@ public class CallLevelLoad : MonoBehaviour
     {
 
         CutsceneManager.QueueTransition(new CutsceneEvent(transitionLevelName, levelToLoad));
+        CutsceneManager.TransitionToIntermediate();
     }
 }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Camera on the menu scene that is meant to turn toward the level select object.
+/// Camera on the menu scene that turns toward the level select object and back.
 /// </summary>
 public class LevelSelectCam : MonoBehaviour
 {
@@ -12,9 +12,9 @@ public class LevelSelectCam : MonoBehaviour
     [SerializeField] GameObject objectToLookAt;
     [SerializeField] Quaternion originalRotation;
     public void AimCameraAtLevelSelect() {
-        Quaternion.Lerp(originalRotation,Quaternion.Euler(objectToLookAt.transform.position),timeToTurn);
+        transform.rotation = Quaternion.Lerp(originalRotation,Quaternion.Euler(objectToLookAt.transform.position),timeToTurn);
     }
     public void AimCameraAtMainMenu() {
-        
+        transform.rotation = originalRotation;
     }
 }
