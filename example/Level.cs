@@ -43,10 +43,7 @@ public static class Level
 
         GameObject Prefab(string name, string tag = "Untagged")
         {
-            var prefab = Engine.Prefab(new GameObject(name) { tag = tag });
-            prefab.AddComponent<ParticleSystem>();
-            prefab.AddComponent<Rigidbody>();
-            return prefab;
+            return Engine.Prefab(new GameObject(name) { tag = tag });
         }
 
         var camera = Make("Camera");
@@ -59,7 +56,10 @@ public static class Level
         player.AddComponent<Control>();
         var inventory = player.AddComponent<Inventory>();
         inventory.startingItems = new List<string>();
-        player.AddComponent<ItemLogic>().rockPref = Prefab("Rock", "Stone");
+        var rock = Prefab("Rock", "Stone");
+        rock.AddComponent<Rigidbody>();
+        rock.AddComponent<Collider>();
+        player.AddComponent<ItemLogic>().rockPref = rock;
         var interaction = player.AddComponent<Interaction>();
         player.AddComponent<RopeClimb>();
         player.AddComponent<WallClimb>();
@@ -69,7 +69,11 @@ public static class Level
         Make("SoundManager").AddComponent<SoundManager>();
         var effects = Make("ParticleEffectManager").AddComponent<ParticleEffectManager>();
         foreach (var effect in new[] { "craftingParticleEffect", "waterDeathEffect", "hurtParticleEffect", "jumpParticleEffect" })
-            effects.Set(effect, Prefab(effect));
+        {
+            var prefab = Prefab(effect);
+            prefab.AddComponent<ParticleSystem>();
+            effects.Set(effect, prefab);
+        }
         Make("BackgroundMusic").AddComponent<PersistentObject>();
 
         var hud = Make("HUD");

@@ -109,6 +109,9 @@ namespace UnityEngine
         public bool GetBool(string name) => bools.GetValueOrDefault(name);
     }
 
+    /// <summary>
+    /// Plays on awake, as by default.
+    /// </summary>
     public class ParticleSystem : Component
     {
         public bool isPlaying { get; private set; }

@@ -160,10 +160,20 @@ namespace UnityEngine
             Call(behaviour, "OnEnable");
         }
 
+        /// <summary>
+        /// Wakes a component that finds itself active: a MonoBehaviour's Awake and OnEnable, a
+        /// particle system's play on awake.
+        /// </summary>
+        internal static void Awaken(Component component)
+        {
+            if (component is MonoBehaviour behaviour) Wake(behaviour);
+            else if (component is ParticleSystem particles) particles.Play();
+        }
+
         internal static void Activate(GameObject gameObject)
         {
             if (!gameObject.activeInHierarchy) return;
-            foreach (var behaviour in gameObject.components.OfType<MonoBehaviour>().ToList()) Wake(behaviour);
+            gameObject.components.ToList().ForEach(Awaken);
             foreach (var child in gameObject.transform.children.ToList()) Activate(child.gameObject);
         }
 

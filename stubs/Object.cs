@@ -87,7 +87,7 @@ namespace UnityEngine
                 transform = replacement;
             }
             components.Add(component);
-            if (component is MonoBehaviour behaviour && activeInHierarchy) Engine.Wake(behaviour);
+            if (activeInHierarchy) Engine.Awaken(component);
             return component;
         }
 
