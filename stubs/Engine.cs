@@ -118,8 +118,15 @@ namespace UnityEngine
             return target;
         }
 
-        private static List<MonoBehaviour> Running(bool started) => objects.Where(o => o.activeInHierarchy)
-            .SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(b => b.enabled && b.started == started).ToList();
+        /// <summary>
+        /// The behaviours that run now, each checked again when reached, as an earlier one may have
+        /// disabled or destroyed it.
+        /// </summary>
+        private static IEnumerable<MonoBehaviour> Running(bool started) => objects.SelectMany(o => o.components.OfType<MonoBehaviour>())
+            .Where(b => b.started == started).ToList().Where(Runs);
+
+        private static bool Runs(MonoBehaviour behaviour) =>
+            !behaviour.destroyed && behaviour.enabled && behaviour.gameObject.activeInHierarchy;
 
         internal static MethodInfo Method(Type type, string name)
         {
@@ -130,7 +137,6 @@ namespace UnityEngine
 
         private static void Call(MonoBehaviour behaviour, string name)
         {
-            if (behaviour.destroyed || !behaviour.enabled || !behaviour.gameObject.activeInHierarchy) return;
             var method = Method(behaviour.GetType(), name);
             if (method != null && method.GetParameters().Length == 0) Call(behaviour, method, null);
         }
@@ -157,7 +163,7 @@ namespace UnityEngine
                 behaviour.awoken = true;
                 Call(behaviour, "Awake");
             }
-            Call(behaviour, "OnEnable");
+            if (Runs(behaviour)) Call(behaviour, "OnEnable");
         }
 
         /// <summary>

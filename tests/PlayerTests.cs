@@ -4,7 +4,7 @@ using UnityEngine.InputSystem;
 using UnityEngine.UI;
 using Xunit;
 
-public class PlayerTests : SceneTest
+public class PlayerTests
 {
     [Fact]
     public void WalkMovesAlongThePlayersYaw()
