@@ -225,7 +225,6 @@ namespace UnityEngine
         private static void LoadScene()
         {
             objects.Where(o => !o.kept && o.transform.parent == null).ToList().ForEach(Kill);
-            routines.RemoveAll(r => r.owner.destroyed);
             SceneManager.Loaded();
         }
 
