@@ -20,7 +20,8 @@ while ((line = Console.ReadLine()) != null)
     float Number(int index) => float.Parse(words[index], CultureInfo.InvariantCulture);
     void Send(string message, object value = null) => player.SendMessage(message, new InputValue(value));
     void Contact(string message) =>
-        Engine.Collide(message, player, GameObject.Find(words[1]), new Vector3(0, words.Length > 2 ? Number(2) : 0, 0), Vector3.up);
+        Engine.Collide(message, player, GameObject.Find(words[1]), new Vector3(0, words.Length > 2 ? Number(2) : 0, 0),
+            words.Length > 5 ? new Vector3(Number(3), Number(4), Number(5)) : Vector3.up);
     try
     {
         switch (words[0])

@@ -34,13 +34,13 @@ public class GameManager : MonoBehaviour
     {
         if (level == "MainMenu")
         {
-            Cursor.lockState = CursorLockMode.None;
-            // Returning to the main menu unlocks the cursor and tells persistent objects to be
-            // destroyed on the load.
+            // Returning to the main menu tells persistent objects to be destroyed on the load.
             PersistentObject.destroyOnLevelChange = true;
         }
         
         EventBus.Publish(new LevelChangeEvent(level));
+        // The cursor is freed after the event, as the pause menu locks it again on a level change.
+        if (level == "MainMenu") Cursor.lockState = CursorLockMode.None;
         // Without a ScreenFade the scene loads at once with no fade.
         if (screenFade != null) yield return screenFade.TransitionColor(Color.clear, Color.black, screenFade.fadeTime);
         SceneManager.LoadScene(level);

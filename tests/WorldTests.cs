@@ -178,11 +178,10 @@ public class WorldTests : SceneTest
         Assert.True(quit);
         Engine.Run(0.6f);
         var music = Find("BackgroundMusic");
-        // The level's PauseManager resumes on a level change, which locks the cursor again.
-        Object.Destroy(Find("PauseManager"));
-        Engine.Step();
+        Send("OnPause");
         Find("GameManager").SendMessage("ChangeLevel", "MainMenu");
         Assert.Equal(CursorLockMode.None, Cursor.lockState);
+        Assert.False(PauseManager.Instance.isPaused);
         Assert.Equal("MainMenu", Find("Toast").transform.Find("ToastText").GetComponent<Text>().text);
         Engine.Run(0.45f);
         Assert.Equal("Level1", Scene);
