@@ -72,8 +72,9 @@ public class EnableAfterKey : MonoBehaviour
 
     private IEnumerator WaitBetweenLoading()
     {
-        // The index moves on here, not in Update, so a second Space press in the wait would skip a
-        // text.
+        // Input is closed until the next text's wait ends, so a second Space press in this wait
+        // skips no text.
+        continueAllowed = false;
         textToEnable[iter++].SetActive(false);
         yield return new WaitForSeconds(timeBetweenLoads);
         textShown = false;

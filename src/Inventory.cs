@@ -93,8 +93,8 @@ public class Inventory : MonoBehaviour
 
     public bool Craft(int slot1, int slot2)
     {
-        // Only upper bounds are checked; negative slots such as -1 from an empty mark would throw.
-        if (items.Count < slot1 + 1 || items.Count < slot2 + 1) return false;
+        // Slots out of range, such as -1 from a mark with nothing equipped, never craft.
+        if (slot1 < 0 || slot2 < 0 || items.Count < slot1 + 1 || items.Count < slot2 + 1) return false;
         if (craftingOrDissasembling) return false;
 
         var craftingItem1 = items[slot1];

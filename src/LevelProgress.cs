@@ -9,19 +9,21 @@ public class LevelProgress : MonoBehaviour
     [SerializeField] private string sceneToLoad;
     [SerializeField] private string intermediateSceneToLoad;
     [SerializeField] private ScreenFade screenFade;
+    private bool leaving;
 
     private void OnTriggerEnter(Collider other)
     {
-        if (other.CompareTag("Player"))
+        if (other.CompareTag("Player") && !leaving)
         {
+            leaving = true;
             screenFade.FadeToBlack();
             StartCoroutine(WaitToTransition());
         }
     }
 
     /// <summary>
-    /// Fires once per player entry, so re-entering the trigger before the scene changes queues
-    /// another transition.
+    /// Fires on the first player entry only, so re-entering the trigger before the scene changes
+    /// queues no other transition.
     /// </summary>
     private IEnumerator WaitToTransition() {
         Destroy(GameObject.Find("BackgroundMusic"));

@@ -12,7 +12,7 @@ public class LevelSelectCam : MonoBehaviour
     [SerializeField] GameObject objectToLookAt;
     [SerializeField] Quaternion originalRotation;
     public void AimCameraAtLevelSelect() {
-        transform.rotation = Quaternion.Lerp(originalRotation,Quaternion.Euler(objectToLookAt.transform.position),timeToTurn);
+        transform.rotation = Quaternion.Lerp(originalRotation,Quaternion.LookRotation(objectToLookAt.transform.position-transform.position),timeToTurn);
     }
     public void AimCameraAtMainMenu() {
         transform.rotation = originalRotation;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.InputSystem;
 
@@ -17,6 +18,8 @@ public class Movement : MonoBehaviour
     public Vector2 inputMove;
     private Rigidbody rb;
     private Vector3 groundNormal;
+    private bool normalsGathered;
+    private readonly HashSet<Collider> groundContacts = new HashSet<Collider>();
 
     private void Start()
     {
@@ -26,6 +29,7 @@ public class Movement : MonoBehaviour
     {
 
        MovementStep();
+        normalsGathered=false;
 
        
     }
@@ -37,9 +41,10 @@ public class Movement : MonoBehaviour
     /// </summary>
     private void OnCollisionStay(Collision other) {
         
-        // Reset every callback so a surface that is no longer touched does not keep steering
-        // movement.
-        groundNormal=Vector3.zero;
+        // Reset by the first callback of each physics step, so a surface that is no longer touched
+        // does not keep steering movement while the other colliders' contacts of the step add up.
+        if (!normalsGathered) groundNormal=Vector3.zero;
+        normalsGathered=true;
         foreach (var point in other.contacts) {
             if (other.gameObject.CompareTag("Ground") || other.gameObject.CompareTag("Platform")) {
                 if (groundNormal == Vector3.zero || Vector3.Angle(point.normal,Vector3.up) < 45) {
@@ -49,7 +54,10 @@ public class Movement : MonoBehaviour
         }
     }
     private void OnCollisionEnter(Collision other) {
-        if (other.gameObject.CompareTag("Ground") || other.gameObject.CompareTag("Platform")) isGrounded=true;
+        if (other.gameObject.CompareTag("Ground") || other.gameObject.CompareTag("Platform")) {
+            groundContacts.Add(other.collider);
+            isGrounded=true;
+        }
     }
     
 
@@ -58,7 +66,9 @@ public class Movement : MonoBehaviour
         
         if (other.gameObject.CompareTag("Ground") || other.gameObject.CompareTag("Platform"))
         {
-            isGrounded = false;
+            // Still grounded while another ground collider is touched.
+            groundContacts.Remove(other.collider);
+            isGrounded = groundContacts.Count > 0;
         }
     }
 

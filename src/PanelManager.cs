@@ -37,11 +37,12 @@ public class PanelManager : MonoBehaviour
             mainPanel.transform.position = Vector3.Lerp(mainPosition,mainPosition+offset,curve.Evaluate(elapsedTime/duration));
             levelPanel.transform.position = Vector3.Lerp(levelPosition,levelPosition+offset,curve.Evaluate(elapsedTime/duration));
             elapsedTime += Time.deltaTime;
-            // After the loop the panels may stop slightly short of the end, as the final lerp
-            // value is not applied.
             yield return new WaitForEndOfFrame();
             
         }
+        // The end positions are set once the time is up, so the panels never stop short.
+        mainPanel.transform.position = mainPosition+offset;
+        levelPanel.transform.position = levelPosition+offset;
             currentPanel = to;
     }
 }

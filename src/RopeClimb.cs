@@ -60,9 +60,9 @@ public class RopeClimb : MonoBehaviour
             ropeBottom = other.transform.Find("Bottom");
             ropeLength = Vector3.Distance(ropeBottom.position, ropeTop.position);
             
-            // Start fraction along the rope: 0 at the bottom, 1 at the top; e.g. 3 from bottom and
-            // 7 from top on a 10-long rope gives 0 after clamping.
-            currentRopeLerp = Mathf.Clamp01((Vector3.Distance(transform.position, ropeBottom.position) - Vector3.Distance(transform.position, ropeTop.position)) / ropeLength);
+            // Start fraction along the rope: 0 at the bottom, 1 at the top; the player's position is
+            // projected onto the rope, e.g. 3 above the bottom of a 10-long rope gives 0.3.
+            currentRopeLerp = Mathf.Clamp01(Vector3.Dot(transform.position - ropeBottom.position, ropeTop.position - ropeBottom.position) / (ropeLength * ropeLength));
 
             // Entering near the top would otherwise let the player slide off immediately, so
             // climbing waits for a down press.

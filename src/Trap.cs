@@ -9,6 +9,7 @@ public class Trap : MonoBehaviour
     private Rigidbody rb;
     [SerializeField] private Transform rockTransform;
     [SerializeField] private Transform ropeTransform;
+    private Quaternion rockStartRotation;
     
     private void Start()
     {
@@ -26,6 +27,7 @@ public class Trap : MonoBehaviour
         if (other.CompareTag("Enemy") && !activated)
         {
             activated = true;
+            if (oldTrap) rockStartRotation = rockTransform.rotation;
             other.GetComponent<Health>().DealDamage("Enemy", 10f);
         }
     }
@@ -49,7 +51,7 @@ public class Trap : MonoBehaviour
             rockTransform.position += new Vector3(0, 0.01f, 0);
             ropeTransform.position -= Vector3.up;
             // Stops once the rock has turned more than 90 degrees from its start orientation.
-            if (Quaternion.Angle(rockTransform.rotation, Quaternion.Euler(Vector3.up)) > 90f)
+            if (Quaternion.Angle(rockTransform.rotation, rockStartRotation) > 90f)
             {
                 done = true;
             }

@@ -74,7 +74,7 @@ public class WallClimb : MonoBehaviour
     private void ClimbStep()
     {
        // Input x/y map to the wall's sideways and upward axes in the player's facing frame.
-       rb.velocity = transform.rotation* new Vector3(inputMove.x,inputMove.y,0) * moveSpeed * Time.fixedDeltaTime;
+       rb.velocity = transform.rotation* new Vector3(inputMove.x,inputMove.y,0) * moveSpeed;
 
        // Climbing sounds play at most every 0.5 seconds while input is held.
        if (inputMove.magnitude>0 && (Time.time-lastClimbSound)>.5f) {

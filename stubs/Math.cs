@@ -46,7 +46,7 @@ namespace UnityEngine
         public float magnitude => Mathf.Sqrt(Dot(this, this));
         internal Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
 
-        internal static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
+        public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 
         internal static Vector3 Cross(Vector3 a, Vector3 b) =>
             new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);

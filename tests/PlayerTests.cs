@@ -28,9 +28,13 @@ public class PlayerJobTests : SceneTest
     [Fact]
     public void WalkSoundsOnGroundButNotUpSteepSlopes()
     {
+        var ledge = new GameObject("Ledge") { tag = "Ground" };
+        ledge.AddComponent<Collider>();
         Land("Ground");
+        Engine.Collide("OnCollisionStay", player, ledge, Vector3.zero, new Vector3(1, 0.5f, 0));
         Send("OnMove", new Vector2(0, 1));
         Engine.Run(0.9f);
+        Assert.Equal(5, Get<Rigidbody>().velocity.magnitude, 3);
         Assert.Single(player.GetComponents<AudioSource>(), s => s.played.name == "Walk");
         Engine.Collide("OnCollisionStay", player, Find("Ground"), Vector3.zero, new Vector3(1, 0.5f, 0));
         Get<Rigidbody>().velocity = Vector3.zero;
@@ -137,9 +141,10 @@ public class PlayerJobTests : SceneTest
     [Fact]
     public void InventoryRules()
     {
+        inventory.MarkSlot();
         inventory.AddItem("Stick");
         inventory.AddItem("Stick");
-        Send("OnMarkSlot");
+        inventory.MarkSlot();
         Send("OnSelectSlot", -1f);
         Send("OnMarkSlot");
         Engine.Run(5.1f);
@@ -170,6 +175,9 @@ public class PlayerJobTests : SceneTest
         Send("OnInteract");
         Assert.Equal(0, Get<Rigidbody>().velocity.y);
         Land("Ground");
+        new GameObject("Ledge") { tag = "Ground" }.AddComponent<Collider>();
+        Land("Ledge");
+        Engine.Collide("OnCollisionExit", player, Find("Ground"), Vector3.zero, Vector3.up);
         Send("OnInteract");
         Assert.Equal(8, Get<Rigidbody>().velocity.y);
         Assert.True(Played(SoundEffect.Jump));
@@ -220,9 +228,11 @@ public class PlayerJobTests : SceneTest
         Assert.True(climb.isAttached);
         Assert.False(Get<Rigidbody>().useGravity);
         Assert.True(Get<Animator>().GetBool("ClimbingRope"));
+        Engine.Step();
+        Assert.Equal(new Vector3(6, 1, 0), player.transform.position);
         Send("OnMove", new Vector2(0, 1));
         Engine.Run(0.4f);
-        Assert.Equal(4, player.transform.position.y, 1);
+        Assert.Equal(5, player.transform.position.y, 1);
         Engine.Run(0.5f);
         Assert.True(Played(SoundEffect.ClimbRope));
         Assert.True(climb.isAttached);
@@ -257,7 +267,7 @@ public class PlayerJobTests : SceneTest
         Send("OnLook", new Vector2(600, 0));
         Engine.Step();
         Assert.Equal(270, player.transform.rotation.eulerAngles.y, 1);
-        Assert.Equal(0.08f, Get<Rigidbody>().velocity.y, 3);
+        Assert.Equal(4, Get<Rigidbody>().velocity.y, 3);
         Land("Ground");
         Assert.False(climb.isHooked);
     }

@@ -133,6 +133,7 @@ public class WorldTests : SceneTest
     {
         Engine.Run(0.6f);
         Touch("LevelExit");
+        Touch("LevelExit");
         Engine.Run(0.6f);
         Assert.Equal(Color.black, Find("ScreenFade").GetComponent<Image>().color);
         Assert.Null(Find("BackgroundMusic"));
@@ -143,6 +144,7 @@ public class WorldTests : SceneTest
         Assert.Equal("Cutscene1", Scene);
         Engine.Run(0.1f);
         Assert.Equal("Level2", Scene);
+        Assert.Throws<System.InvalidOperationException>(CutsceneManager.TransitionToNextScene);
         Cutscene("Level1");
         Engine.Step();
         Assert.NotNull(Find("Player"));
@@ -299,6 +301,7 @@ public class MenuTests : SceneTest
         Engine.Press(KeyCode.Space);
         Engine.Step();
         Assert.False(first.activeSelf || hint.enabled);
+        Engine.Press(KeyCode.Space);
         Engine.Run(0.6f);
         Assert.True(second.activeSelf);
         Assert.False(hint.enabled);
@@ -328,7 +331,7 @@ public class MenuTests : SceneTest
     public void MenuCameraTurnsToLevelSelectAndBack()
     {
         var target = new GameObject("LevelSelect");
-        target.transform.position = new Vector3(0, 90, 0);
+        target.transform.position = new Vector3(5, 0, 0);
         var cam = new GameObject("MenuCam");
         cam.SetActive(false);
         var aim = cam.AddComponent<LevelSelectCam>().Set("objectToLookAt", target);
