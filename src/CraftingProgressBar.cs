@@ -8,7 +8,7 @@ public class CraftingProgressBar : MonoBehaviour
 {
     private bool countdown=false;
     private float initialTime;
-    private float timeLeft;
+    private float timeToCraft;
     private Image progressBar;
     private Text progressText;
 
@@ -39,7 +39,7 @@ public class CraftingProgressBar : MonoBehaviour
     {
         if (!countdown) return;
         // A value of 0 makes this a division by zero; the bar then ends at once on the next frame.
-        var progressPercent= (Time.time - initialTime)/timeLeft;
+        var progressPercent= (Time.time - initialTime)/timeToCraft;
         progressText.text=Mathf.CeilToInt(progressPercent*100).ToString()+"%";
         
         progressBar.fillAmount=progressPercent;
@@ -57,7 +57,7 @@ public class CraftingProgressBar : MonoBehaviour
       
         initialTime=Time.time;
         countdown=true;
-        timeLeft=craftingProgressBarEvent.timeToCraft;
+        timeToCraft=craftingProgressBarEvent.timeToCraft;
 
         gameObject.SetActive(true);
     }

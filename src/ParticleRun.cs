@@ -60,9 +60,9 @@ public class ParticleRun : MonoBehaviour
         }
     }
 
-    private void StopParticleEffect(GameObject objectToSpawnAt, ParticleEffects placement)
+    private void StopParticleEffect(GameObject objectToSpawnAt, ParticleEffects particleEffectType)
     {
-        if (placement != ParticleEffects.PLACEMENT)
+        if (particleEffectType != ParticleEffects.PLACEMENT)
         {
             foreach (var particle in currentlySpawnedParticles)
             {

@@ -24,7 +24,7 @@ public class PersistentObject : MonoBehaviour
         EventBus.Subscribe<LevelChangeEvent>(OnLevelChange);
     }
 
-    private void OnLevelChange(LevelChangeEvent levelChangeEventEvent) {
+    private void OnLevelChange(LevelChangeEvent levelChangeEvent) {
         // The flag is static and reset after use, so it applies to a single level change only.
         if (destroyOnLevelChange) {
             Destroy(gameObject);

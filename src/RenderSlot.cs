@@ -50,11 +50,11 @@ public class RenderSlot : MonoBehaviour
         mark.SetActive(inventory.IsSlotMarked(slotToShow));
 
         icon.enabled = true;
-        var o = Resources.Load<Sprite>("ItemIcons/" + inventory.GetItems()[slotToShow]);
+        var sprite = Resources.Load<Sprite>("ItemIcons/" + inventory.GetItems()[slotToShow]);
         // Items with no matching sprite show only their name.
-        if (o)
+        if (sprite)
         {
-            icon.sprite = o;
+            icon.sprite = sprite;
         }
         else {
             icon.enabled = false;

@@ -6,16 +6,16 @@ using UnityEngine;
 public class Shadow: MonoBehaviour {
     public GameObject player;
     Movement movement;
-    Projector project;
+    Projector projector;
     void Start () {
         movement= player.GetComponent<Movement>();
-        project=GetComponent<Projector>();
+        projector=GetComponent<Projector>();
     }
     void Update () {
         if (!movement.isGrounded) {
-            project.enabled=true;
+            projector.enabled=true;
             return;
         }
-        project.enabled=false;
+        projector.enabled=false;
     }
 }

@@ -25,8 +25,8 @@ public class ToastManager : MonoBehaviour
         StartCoroutine(Toast(SceneManager.GetActiveScene().name));
     }
 
-    private void HandleEvent(LevelChangeEvent ns) {
-        StartCoroutine(Toast(ns.newLevel));
+    private void HandleEvent(LevelChangeEvent levelChangeEvent) {
+        StartCoroutine(Toast(levelChangeEvent.newLevel));
     }
 
     public IEnumerator Toast(string text){
