@@ -58,7 +58,7 @@ public class ItemLogic : MonoBehaviour
 
         // Spawns slightly offset from the player so the rock does not start exactly at the
         // player's pivot.
-        Rigidbody rock =Instantiate(rockPref, new Vector3(transform.position.x+.1f, transform.position.y+.1f, transform.position.z+.1f), Quaternion.identity).gameObject.GetComponent<Rigidbody>();
+        Rigidbody rock =Instantiate(rockPref, new Vector3(transform.position.x+.1f, transform.position.y+.1f, transform.position.z+.1f), Quaternion.identity).GetComponent<Rigidbody>();
 
         // Throw direction follows the camera-to-player vector, so the rock goes where the camera
         // faces.

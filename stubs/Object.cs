@@ -62,7 +62,6 @@ namespace UnityEngine
         public bool activeSelf { get; internal set; } = true;
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public Transform transform { get; private set; }
-        public GameObject gameObject => this;
 
         /// <summary>
         /// Activating wakes the components that now first find themselves active; deactivating stops
