@@ -23,7 +23,7 @@ public class PlayerTests
     }
 }
 
-public class PlayerJobTests : SceneTest
+public class PlayerSceneTests : SceneTest
 {
     [Fact]
     public void WalkSoundsOnGroundButNotUpSteepSlopes()
